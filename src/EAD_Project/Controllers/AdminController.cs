@@ -1,0 +1,14 @@
+using System.Web;
+using System.Web.Mvc;
+
+namespace EAD_Project.Controllers
+{
+    public class AdminController : Controller
+    {
+        // GET: Admin
+        public ActionResult explore()
+        {
+            return View();
+        }
+    }
+}

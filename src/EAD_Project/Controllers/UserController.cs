@@ -1,0 +1,108 @@
+using System;
+using System.Web;
+using System.Web.Mvc;
+using EAD_Project.Models;
+
+namespace EAD_Project.Controllers
+{
+    public class UserController : Controller
+    {
+        private IUser user;
+
+        public UserController(IUser u)
+        {
+            this.user = u;
+        }
+
+        public ActionResult Login()
+        {
+            if (Session["status"] == "login")
+            {
+                return RedirectToAction("Index", "Home");
+            }
+            else
+            {
+                return View();
+            }
+        }
+
+        public ActionResult Register()
+        {
+            if (Session["status"] == "login")
+            {
+                return RedirectToAction("Index", "Home");
+            }
+            else
+            {
+                return View();
+            }
+        }
+
+        
+
+
+        [HttpPost]
+        public ActionResult singUp(Table u)
+        {
+            u.Last_Visit = u.Date_of_Joining = DateTime.Today.ToString();
+            u.Number_Of_Visits = 0;
+            user.signUp(u);
+            return RedirectToAction("Login") ;
+        }
+
+
+        [HttpPost]
+        public ActionResult login_confirm(Table u)
+        {
+            
+            bool sign_in = user.login_confirm(u);
+            if (sign_in == true)
+            {
+                int id = user.get_ID(u);
+                Session["status"]= "login";
+                Session["id"] = id;
+
+                
+                if(u.Email_Address== "admin@portal.example")
+                {
+                    Session["admin"] = "login";
+                }
+                else
+                {
+                    Session["admin"] = null;
+                }
+
+                return RedirectToAction("Index", "Home");
+            }
+            else
+            {
+                return RedirectToAction("Login");
+            }
+            
+
+        }
+
+        public JsonResult Check_SignIn(string uName, string paswd)
+        {
+            
+
+            return Json(false, JsonRequestBehavior.AllowGet);
+        }
+
+        public JsonResult check_uName(string name)
+        {
+            bool sign_in = user.check_uName(name);
+            return Json(sign_in,JsonRequestBehavior.AllowGet);
+        }
+
+
+        public ActionResult logout()
+        {
+            Session["status"] = null;
+            Session["id"] = null;
+            Session["admin"] = null;
+            return RedirectToAction("Index", "Home");
+        }
+    }
+    
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Linq;
+using System.Web;
+
+namespace EAD_Project.Models
+{
+    public class Customer1 : ICustomer
+    {
+        public bool Verify(Customer c)
+        {
+            Database1Entities d = new Database1Entities();
+            int a = d.Customer.Where(n => n.Uname.Equals(c.Uname) && n.Password.Equals(c.Password)).Count();
+            
+            if (a == 1)
+            {
+                c.IsLoggedIn = 1;
+                d.SaveChanges();
+               
+                return true;
+            }
+            return false;
+        }
+        public void Logout(Customer c) {
+            Database1Entities d = new Database1Entities();
+            c.IsLoggedIn = 0;
+            d.SaveChanges();
+        }
+        public void save(Customer c)
+        {
+            Database1Entities d = new Database1Entities();
+            d.Customer.Add(c);
+            d.SaveChanges();
+        }
+    }
+}
