@@ -65,6 +65,7 @@ namespace EAD_Project.App_Start
             kernel.Bind<IUser>().To<UserRepository>();
             kernel.Bind<IProperty>().To<PropertyRepository>();
             kernel.Bind<IPicturePath>().To<PicturePathRepository>();
+            kernel.Bind<ICustomer>().To<Customer1>();
         }        
     }
 }

@@ -3,7 +3,7 @@ using System.Web.Mvc;
 
 namespace EAD_Project.Controllers
 {
-    public class AdminController : Controller
+    public partial class AdminController : Controller
     {
         // GET: Admin
         public ActionResult explore()

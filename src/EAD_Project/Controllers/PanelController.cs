@@ -1,6 +1,5 @@
 using EAD_Project.BussinessObjects;
 using EAD_Project.Models;
-using EAD_Project.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

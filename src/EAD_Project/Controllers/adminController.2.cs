@@ -4,9 +4,9 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 
-namespace ead_project.Controllers
+namespace EAD_Project.Controllers
 {
-    public class adminController : Controller
+    public partial class AdminController : Controller
     {
         private pipeEntities12 db = new pipeEntities12();
 

@@ -1,0 +1,16 @@
+CREATE TABLE "Table" ("Id" integer PRIMARY KEY, "First_Name" text, "Last_Nme" text, "Email_Address" text, "Password" text, "Confirm_Password" text, "Date_of_Joining" text, "Last_Visit" text, "Number_Of_Visits" bigint);
+CREATE TABLE "Property" ("Id" integer PRIMARY KEY, "Air_Conditioning" text, "Balcony" text, "Cable_TV" text, "Heating" text, "Internet" text, "Pool" text, "Garage" text, "Garden" text, "Bedrooms" text, "Bathrooms" text, "Area" text, "City" text, "Address" text, "Price" bigint, "Status" text, "Property_Type" int, "Date_Created" text);
+CREATE TABLE "PicturePath" ("Id" integer PRIMARY KEY, "P_ID" int, "Path" text);
+CREATE TABLE "Type" ("Id" integer PRIMARY KEY, "Name" text);
+CREATE TABLE "Customer" ("Cname" text PRIMARY KEY, "Address" text, "Phone" text, "Email" text, "Uname" text, "Password" text, "IsLoggedIn" int);
+CREATE TABLE "Admin" ("Id" integer PRIMARY KEY, "Name" text, "Password" text, "IsLoggedIn" int);
+CREATE TABLE "Order" ("Id" integer PRIMARY KEY, "Cname" text, "ProdName" text, "Size" text, "Quantity" int, "DueDate" datetime, "Image" text, "Seen" int);
+CREATE TABLE "ad" ("adId" integer PRIMARY KEY, "title" text, "description" text, "price" real, "date" datetime, "userId" int, "sold" int);
+CREATE TABLE "categorizedAd" ("id" integer PRIMARY KEY, "adId" int, "subCategoryId" int, "cityId" int);
+CREATE TABLE "image" ("imageId" integer PRIMARY KEY, "adId" int, "image" text);
+CREATE TABLE "user" ("userId" integer PRIMARY KEY, "phone" text, "verified" int);
+CREATE TABLE "state" ("stateId" integer PRIMARY KEY, "stateName" text);
+CREATE TABLE "city" ("cityId" integer PRIMARY KEY, "cityName" text, "stateId" int);
+CREATE TABLE "category" ("categoryId" integer PRIMARY KEY, "categoryName" text, "categoryImage" text);
+CREATE TABLE "subCategory" ("subCategoryId" integer PRIMARY KEY, "subCategoryName" text, "categoryId" int);
+INSERT INTO "Type" ("Id", "Name") VALUES (1, 'Family House'), (2, 'Single House'), (3, 'Apartment');

@@ -1,0 +1,1 @@
+<%@ Application Inherits="EAD_Project.MvcApplication" Language="C#" %>

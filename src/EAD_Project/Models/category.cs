@@ -1,0 +1,9 @@
+namespace EAD_Project.Models
+{
+    public class category
+    {
+        public int categoryId { get; set; }
+        public string categoryName { get; set; }
+        public string categoryImage { get; set; }
+    }
+}

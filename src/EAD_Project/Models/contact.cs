@@ -1,0 +1,12 @@
+namespace ead_project.Models
+{
+    public class contact
+    {
+        public int cId { get; set; }
+        public string name { get; set; }
+        public string email { get; set; }
+        public string subject { get; set; }
+        public string message { get; set; }
+        public int user_id { get; set; }
+    }
+}
