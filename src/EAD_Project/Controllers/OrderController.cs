@@ -41,7 +41,7 @@ namespace EAD_Project.Controllers
                         return View("Order");
                     }
                     string fileName = Guid.NewGuid().ToString("N") + extension.ToLowerInvariant();
-                f.SaveAs(Server.MapPath("~\\Images\\" + fileName));
+                f.SaveAs(Server.MapPath("~/Images/" + fileName));
                     o.Image = @"~/Images/" + fileName;
                 }
                 o.Seen = 0;

@@ -14,6 +14,11 @@ namespace ead_project.Controllers
         {
             return View();
         }
+        public ActionResult Home()
+        {
+            return View();
+        }
+
         public ActionResult blog()
         {
             return View();
