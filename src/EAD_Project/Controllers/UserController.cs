@@ -47,6 +47,11 @@ namespace EAD_Project.Controllers
             u.Last_Visit = u.Date_of_Joining = DateTime.Today.ToString();
             u.Number_Of_Visits = 0;
             user.signUp(u);
+            using (var data = new Database1Entities())
+            {
+                data.users.Add(new Models.user { userId = u.Id, phone = Request["phone"], verified = 0 });
+                data.SaveChanges();
+            }
             return RedirectToAction("Login") ;
         }
 
@@ -60,16 +65,20 @@ namespace EAD_Project.Controllers
             {
                 int id = user.get_ID(u);
                 Session["status"]= "login";
-                Session["id"] = id;
+                Session["userId"] = id;
+                var account = new Database1Entities().users.Find(id);
+                Session["verified"] = account == null ? 0 : account.verified;
 
                 
                 if(u.Email_Address== "admin@portal.example")
                 {
                     Session["admin"] = "login";
+                    Session["type"] = 1;
                 }
                 else
                 {
                     Session["admin"] = null;
+                    Session["type"] = 0;
                 }
 
                 return RedirectToAction("Index", "Home");
@@ -84,9 +93,7 @@ namespace EAD_Project.Controllers
 
         public JsonResult Check_SignIn(string uName, string paswd)
         {
-            
-
-            return Json(false, JsonRequestBehavior.AllowGet);
+            return Json(user.login_confirm(new Table { Email_Address = uName, Password = paswd }), JsonRequestBehavior.AllowGet);
         }
 
         public JsonResult check_uName(string name)
@@ -99,9 +106,16 @@ namespace EAD_Project.Controllers
         public ActionResult logout()
         {
             Session["status"] = null;
-            Session["id"] = null;
+            Session["userId"] = null;
             Session["admin"] = null;
+            Session["type"] = null;
+            Session["verified"] = null;
             return RedirectToAction("Index", "Home");
+        }
+
+        public ActionResult notVerified()
+        {
+            return View();
         }
     }
     
