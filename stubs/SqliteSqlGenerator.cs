@@ -187,11 +187,8 @@ namespace Stubs
                 case DbExpressionKind.Distinct:
                     return "SELECT DISTINCT * FROM (" + Select(((DbDistinctExpression)e).Argument) + ")";
                 case DbExpressionKind.UnionAll:
-                case DbExpressionKind.Except:
-                case DbExpressionKind.Intersect:
-                    var set = (DbBinaryExpression)e;
-                    string op = e.ExpressionKind == DbExpressionKind.UnionAll ? "UNION ALL" : e.ExpressionKind.ToString().ToUpperInvariant();
-                    return "SELECT * FROM (" + Select(set.Left) + ") " + op + " SELECT * FROM (" + Select(set.Right) + ")";
+                    var union = (DbUnionAllExpression)e;
+                    return "SELECT * FROM (" + Select(union.Left) + ") UNION ALL SELECT * FROM (" + Select(union.Right) + ")";
                 case DbExpressionKind.CrossJoin:
                 case DbExpressionKind.InnerJoin:
                 case DbExpressionKind.LeftOuterJoin:
@@ -214,8 +211,6 @@ namespace Stubs
                     return "SELECT " + string.Join(", ", values.Select((v, i) => v + " AS " + Quote(names[i].Name)))
                         + " FROM (" + Select(group.Input.Expression) + ") AS " + Quote(group.Input.VariableName)
                         + (keys.Count == 0 ? "" : " GROUP BY " + string.Join(", ", keys));
-                case DbExpressionKind.NewInstance:
-                    return string.Join(" UNION ALL ", ((DbNewInstanceExpression)e).Arguments.Select(a => "SELECT " + Columns(a)));
                 default:
                     throw new NotSupportedException("SQLite stand-in: relational expression " + e.ExpressionKind);
             }
@@ -243,12 +238,6 @@ namespace Stubs
             { DbExpressionKind.And, " AND " }, { DbExpressionKind.Or, " OR " },
             { DbExpressionKind.Plus, " + " }, { DbExpressionKind.Minus, " - " }, { DbExpressionKind.Multiply, " * " },
             { DbExpressionKind.Divide, " / " }, { DbExpressionKind.Modulo, " % " }
-        };
-
-        private static readonly Dictionary<string, string> Functions = new Dictionary<string, string>
-        {
-            { "ToLower", "LOWER" }, { "ToUpper", "UPPER" }, { "Length", "LENGTH" }, { "Trim", "TRIM" },
-            { "LTrim", "LTRIM" }, { "RTrim", "RTRIM" }, { "Abs", "ABS" }, { "Round", "ROUND" }
         };
 
         /// <summary>A scalar expression as SQL.</summary>
@@ -291,26 +280,13 @@ namespace Stubs
                     string type = kind == PrimitiveTypeKind.String || kind == PrimitiveTypeKind.DateTime ? "TEXT"
                         : kind == PrimitiveTypeKind.Double || kind == PrimitiveTypeKind.Single || kind == PrimitiveTypeKind.Decimal ? "REAL" : "INTEGER";
                     return "CAST(" + Sql(((DbCastExpression)e).Argument) + " AS " + type + ")";
-                case DbExpressionKind.Element:
-                    return "(" + Select(((DbElementExpression)e).Argument) + ")";
-                case DbExpressionKind.IsEmpty:
-                    return "(NOT EXISTS (" + Select(((DbIsEmptyExpression)e).Argument) + "))";
-                case DbExpressionKind.In:
-                    var @in = (DbInExpression)e;
-                    return "(" + Sql(@in.Item) + " IN (" + string.Join(", ", @in.List.Select(Sql)) + "))";
                 case DbExpressionKind.Function:
-                    var function = (DbFunctionExpression)e;
-                    var arguments = function.Arguments.Select(Sql).ToList();
-                    if (function.Function.Name == "Concat")
+                    var function = ((DbFunctionExpression)e).Function;
+                    if (function.FullName != "Edm.ToLower" && function.FullName != "Edm.ToUpper")
                     {
-                        return "(" + string.Join(" || ", arguments) + ")";
+                        throw new NotSupportedException("SQLite stand-in: function " + function.FullName);
                     }
-                    string name;
-                    if (function.Function.NamespaceName == "Edm" && Functions.TryGetValue(function.Function.Name, out name))
-                    {
-                        return name + "(" + string.Join(", ", arguments) + ")";
-                    }
-                    throw new NotSupportedException("SQLite stand-in: function " + function.Function.FullName);
+                    return function.Name.Substring(2).ToUpperInvariant() + "(" + Sql(((DbFunctionExpression)e).Arguments[0]) + ")";
                 default:
                     throw new NotSupportedException("SQLite stand-in: expression " + e.ExpressionKind);
             }
