@@ -122,25 +122,24 @@ namespace Stubs
         /// <summary>The column that a property path from a variable names, with the path's own column below it.</summary>
         private string Column(DbExpression reference, string leaf)
         {
-            string path = Path(Reference(reference, null), leaf);
-            return Reference(reference, "") + Quote(path == "" ? "value" : path);
+            string path = Path(Below(reference), leaf);
+            return Alias(reference) + Quote(path == "" ? "value" : path);
         }
 
-        /// <summary>
-        /// For a property path from a variable: with a null path, the path below the variable;
-        /// else the variable's quoted alias with a dot (nothing in a modification).
-        /// </summary>
-        private string Reference(DbExpression e, string path)
+        /// <summary>The path of a property below the variable that it starts from.</summary>
+        private static string Below(DbExpression e)
+        {
+            var property = e as DbPropertyExpression;
+            return property == null ? "" : Path(Below(property.Instance), property.Property.Name);
+        }
+
+        /// <summary>The quoted alias, with a dot, of the variable that a property path starts from (nothing in a modification).</summary>
+        private string Alias(DbExpression e)
         {
             var property = e as DbPropertyExpression;
             if (property != null)
             {
-                string below = Reference(property.Instance, path);
-                return path == null ? Path(below, property.Property.Name) : below;
-            }
-            if (path == null)
-            {
-                return "";
+                return Alias(property.Instance);
             }
             string variable = ((DbVariableReferenceExpression)e).VariableName;
             string alias;
