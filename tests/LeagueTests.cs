@@ -79,7 +79,7 @@ namespace Tests
             var kings = SignUpWithTeam(2).Item1;
             var pids = Players("/AdminPoints/getPlayers/2").Select(p => p.GetProperty("Pid").ToString());
             string Award(string points) => new Visitor().Post("/AdminPoints/updatePoints", pids.SelectMany(pid => new[] { pid, points }).ToArray()).RedirectPath;
-            Award("0");
+            Award("1");
             var before = kings.Get("/Points/Points").Body;
             Assert.Equal("/AdminPoints/AdminPoints", Award("7"));
             var after = kings.Get("/Points/Points").Body;
@@ -87,6 +87,8 @@ namespace Tests
             Assert.Equal("77", Shown(after, "Matchday points"));
             Assert.Contains("<td>KRK1</td><td>7</td>", after);
             Assert.True(int.Parse(Shown(after, "Rank")) < int.Parse(Shown(lions.Get("/Points/Points").Body, "Rank")));
+            Award("2");
+            Assert.Equal("22", Shown(kings.Get("/Points/Points").Body, "Matchday points"));
         }
 
         private static JsonElement.ArrayEnumerator Players(string path) => JsonDocument.Parse(new Visitor().Get(path).Body).RootElement.EnumerateArray();

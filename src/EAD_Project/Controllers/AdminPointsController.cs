@@ -112,11 +112,11 @@ namespace EAD_Project.Controllers
                 Team t = new Team();
                 t = db.Teams.Find(p.Tid);
 
-                p.TotalPoints = t.Points;
-
                 int OldPoints = 0;
-                OldPoints = int.Parse(t.Points) - int.Parse(p.MDP);
+                OldPoints = int.Parse(t.Points) - int.Parse(p.TotalPoints);
                 p.MDP = OldPoints.ToString();
+
+                p.TotalPoints = t.Points;
             }
             db.SaveChanges();
             
