@@ -50,17 +50,21 @@ namespace Tests
         }
 
         [Fact]
-        public void ContactMessageShowsOnContactAndMembers()
+        public void ContactMessagesShowOnContactAndMembersAndEachDeleteRemovesItsOwn()
         {
             var v = new Visitor();
-            string subject = Visitor.Unique("subj");
+            string first = Visitor.Unique("subj"), second = Visitor.Unique("subj");
             HasForm(v.Get("/home/contact"), "/home/SaveContacter", "name", "email", "subject", "message");
-            Assert.Equal("/home/contact", v.Post("/home/SaveContacter", "name", "n", "email", "e", "subject", subject, "message", "m").RedirectPath, true);
-            Assert.Contains(subject, v.Get("/home/contact").Body);
+            foreach (string subject in new[] { first, second })
+            {
+                Assert.Equal("/home/contact", v.Post("/home/SaveContacter", "name", "n", "email", "e", "subject", subject, "message", "m").RedirectPath, true);
+            }
+            Assert.Contains(second, v.Get("/home/contact").Body);
+            string delete = Regex.Match(v.Get("/admin/ViewMembers").Body, second + " - m <a href=\"(/admin/Delete1/\\d+)\"").Groups[1].Value;
+            Assert.Equal("/admin/ViewMembers", v.Get(delete).RedirectPath);
             string members = v.Get("/admin/ViewMembers").Body;
-            Assert.Contains(subject, members);
-            Assert.Equal("/admin/ViewMembers", v.Get("/admin/Delete1/1").RedirectPath);
-            Assert.Equal(members.Split("Delete1/1\"").Length - 1, v.Get("/admin/ViewMembers").Body.Split("Delete1/1\"").Length);
+            Assert.Contains(first, members);
+            Assert.DoesNotContain(second, members);
         }
 
         [Fact]

@@ -2,7 +2,6 @@ namespace ead_project.Models
 {
     public class contact
     {
-        public int cId { get; set; }
         public string name { get; set; }
         public string email { get; set; }
         public string subject { get; set; }
