@@ -112,6 +112,33 @@ namespace Tests
         }
 
         [Fact]
+        public void AdsWhoseCityOrSubCategoryIsDeletedDropOutOfBothPanelsAndTheOthersStay()
+        {
+            var admin = Admin();
+            string[] first = Places(admin), second = Places(admin);
+            string email;
+            NewUser(admin, true, out email);
+            var user = PropertyTests.LogIn(email);
+            string[] titles = { Visitor.Unique("Bike"), Visitor.Unique("Desk"), Visitor.Unique("Lamp") };
+            string[][] placeOf = { new[] { first[1], first[3] }, new[] { second[1], second[3] }, new[] { second[1], first[3] } };
+            for (int i = 0; i < titles.Length; i++)
+            {
+                user.Upload("/Panel/PostAd", new[] { "pictures" }, "title", titles[i], "description", "Used", "price", "90",
+                    "category", Id(user, "PostAd", placeOf[i][1]), "city", Id(user, "PostAd", placeOf[i][0]));
+            }
+            string cityId = Id(user, "PostAd", first[1]), subCategoryId = Id(user, "PostAd", second[3]);
+            admin.Post("/Panel/deleteStateCity", "stateId", "0", "cityId", cityId);
+            admin.Post("/Panel/deleteCategorySubCategory", "categoryId", "0", "subCategoryId", subCategoryId);
+            foreach (var panel in new[] { admin.Get("/Panel/AdminPanel"), user.Get("/Panel/UserPanel") })
+            {
+                Assert.Equal(HttpStatusCode.OK, panel.Status);
+                Assert.Contains(titles[2], panel.Body);
+                Assert.DoesNotContain(titles[0], panel.Body);
+                Assert.DoesNotContain(titles[1], panel.Body);
+            }
+        }
+
+        [Fact]
         public void PostedAdIsListedViewedSoldAndDeleted()
         {
             var admin = Admin();
@@ -120,17 +147,17 @@ namespace Tests
             NewUser(admin, true, out email);
             var user = PropertyTests.LogIn(email);
             string[] titles = { Visitor.Unique("Car"), Visitor.Unique("Phone") };
+            string[] files = new[] { "blue", "grey", "red", "green" }.Select(colour => "pictures:" + Visitor.Unique(colour) + ".gif").ToArray();
             foreach (string title in titles)
             {
-                Assert.Equal("/Panel/UserPanel", user.Upload("/Panel/PostAd", new[] { "pictures", "pictures" }, "title", title, "description", "Clean",
+                Assert.Equal("/Panel/UserPanel", user.Upload("/Panel/PostAd", files, "title", title, "description", "Clean",
                     "price", "1500", "category", Id(user, "PostAd", names[3]), "city", Id(user, "PostAd", names[1])).RedirectPath);
             }
             string ad = user.Get("/Panel/UserPanel").Body;
             ad = ad.Substring(ad.IndexOf(titles[0]));
             Assert.Contains(names[3] + ", " + names[1] + ", " + names[0], ad);
             var pictures = Regex.Matches(ad.Substring(0, ad.IndexOf("<form")), "src=\"([^\"]*)\"");
-            Assert.Equal(2, pictures.Count);
-            Assert.Equal(HttpStatusCode.OK, user.Get(pictures[1].Groups[1].Value).Status);
+            Assert.Equal(files.Select(f => "GIF89a" + f.Split(':')[1]).OrderBy(b => b), pictures.Select(p => user.Get(p.Groups[1].Value).Body).OrderBy(b => b));
             string id = Regex.Match(ad, @"name=""adId"" value=""(\d+)""").Groups[1].Value;
 
             Assert.Contains("\"price\":1500,\"subCategoryId\":" + Id(user, "PostAd", names[3]), user.Post("/Panel/getEditAd", "adId", id).Body);

@@ -46,7 +46,7 @@ namespace Tests
             return Send(new HttpRequestMessage(HttpMethod.Post, path) { Content = new FormUrlEncodedContent(pairs) });
         }
 
-        /// <summary>Posts a multipart form; fields alternate name and value, and each file is a small GIF unless named otherwise.</summary>
+        /// <summary>Posts a multipart form; fields alternate name and value, and each file is a small GIF ending in its name ("field:name" names it).</summary>
         public Page Upload(string path, string[] files, params string[] fields)
         {
             var content = new MultipartFormDataContent();
@@ -58,7 +58,7 @@ namespace Tests
             {
                 string[] parts = file.Split(':');
                 string name = parts.Length > 1 ? parts[1] : Unique("pic") + ".gif";
-                content.Add(new ByteArrayContent(System.Text.Encoding.ASCII.GetBytes("GIF89a")), parts[0], name);
+                content.Add(new ByteArrayContent(System.Text.Encoding.ASCII.GetBytes("GIF89a" + name)), parts[0], name);
             }
             return Send(new HttpRequestMessage(HttpMethod.Post, path) { Content = content });
         }

@@ -10,28 +10,33 @@ namespace EAD_Project.Controllers
         /// <summary>The ad of that id, or every ad for -1.</summary>
         private List<userAd> getAds(int adId)
         {
-            return db.ads.Where(obj => adId == -1 || obj.adId == adId).ToList().Select(toUserAd).ToList();
+            return toUserAds(db.ads.Where(obj => adId == -1 || obj.adId == adId));
         }
 
         private List<userAd> getUserAds()
         {
             int userId = (int)Session["userId"];
-            return db.ads.Where(obj => obj.userId == userId).ToList().Select(toUserAd).ToList();
+            return toUserAds(db.ads.Where(obj => obj.userId == userId));
         }
 
-        private userAd toUserAd(ad ad)
+        /// <summary>Those of the ads whose sub-category, city and state still exist.</summary>
+        private List<userAd> toUserAds(IQueryable<ad> ads)
         {
-            categorizedAd catAd = db.categorizedAds.First(obj => obj.adId == ad.adId);
-            city city = db.cities.Find(catAd.cityId);
-            return new userAd
+            var rows = (from ad in ads
+                        join catAd in db.categorizedAds on ad.adId equals catAd.adId
+                        join subCategory in db.subCategories on catAd.subCategoryId equals subCategory.subCategoryId
+                        join city in db.cities on catAd.cityId equals city.cityId
+                        join state in db.states on city.stateId equals state.stateId
+                        select new { ad, subCategory.subCategoryName, city.cityName, state.stateName }).ToList();
+            return rows.Select(row => new userAd
             {
-                Ad = ad,
-                Images = db.images.Where(obj => obj.adId == ad.adId).ToList(),
-                SubCateg = db.subCategories.Find(catAd.subCategoryId).subCategoryName,
-                City = city.cityName,
-                State = db.states.Find(city.stateId).stateName,
-                User = db.users.Find(ad.userId)
-            };
+                Ad = row.ad,
+                Images = db.images.Where(obj => obj.adId == row.ad.adId).ToList(),
+                SubCateg = row.subCategoryName,
+                City = row.cityName,
+                State = row.stateName,
+                User = db.users.Find(row.ad.userId)
+            }).ToList();
         }
     }
 }

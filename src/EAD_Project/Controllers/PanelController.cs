@@ -51,7 +51,7 @@ namespace EAD_Project.Controllers
                 {
                     HttpPostedFileBase file = Request.Files[i];
                     string ext = System.IO.Path.GetExtension(file.FileName);
-                    string img = System.DateTime.Now.ToString("yyyymmddMMss") + System.DateTime.Now.Millisecond + ext;
+                    string img = System.Guid.NewGuid().ToString("N") + ext;
                     file.SaveAs(Server.MapPath("~/Uploads/" + img));
                     image newImg = new image();
                     newImg.adId = ad.adId;
