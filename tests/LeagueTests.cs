@@ -58,8 +58,10 @@ namespace Tests
         }
 
         [Fact]
-        public void TransferStoresANewElevenButRefusesOneOverBudgetOrWithAnUnknownPlayer()
+        public void TransferStoresANewElevenButRefusesOneOverBudgetOrWithAnUnknownPlayerOrNoLogin()
         {
+            Assert.Equal("/Login/Login", new Visitor().Post("/Transfer/UpdateTransfer", Squad(2)).RedirectPath);
+            Assert.Equal("/Login/Login", new Visitor().Post("/CreateTeam/CreateNewTeam", Squad(2)).RedirectPath);
             var visitor = SignUpWithTeam(1).Item1;
             foreach (var squad in new[] { Squad(3), Squad(1).Take(21).Append("99999").ToArray(), Squad(2) })
             {
@@ -77,8 +79,12 @@ namespace Tests
             Assert.Contains("/AdminPoints/getPlayers/", new Visitor().Get("/AdminPoints/AdminPoints").Body);
             var lions = SignUpWithTeam(1).Item1;
             var kings = SignUpWithTeam(2).Item1;
+            new Visitor().Post("/Login/save", "inputEmail", Visitor.Unique("fan"), "inputClub", "No eleven yet");
             var pids = Players("/AdminPoints/getPlayers/2").Select(p => p.GetProperty("Pid").ToString());
-            string Award(string points) => new Visitor().Post("/AdminPoints/updatePoints", pids.SelectMany(pid => new[] { pid, points }).ToArray()).RedirectPath;
+            Assert.Equal("/Login/Login", new Visitor().Post("/AdminPoints/updatePoints", pids.First(), "5").RedirectPath);
+            var admin = new Visitor();
+            admin.Post("/Login/signin", "Email", "admin", "Password", "123");
+            string Award(string points) => admin.Post("/AdminPoints/updatePoints", pids.SelectMany(pid => new[] { pid, points }).ToArray()).RedirectPath;
             Award("1");
             var before = kings.Get("/Points/Points").Body;
             Assert.Equal("/AdminPoints/AdminPoints", Award("7"));

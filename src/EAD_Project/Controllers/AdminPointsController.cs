@@ -28,6 +28,10 @@ namespace EAD_Project.Controllers
         [HttpPost]
         public ActionResult updatePoints()
         {
+            if (Session["leagueAdmin"] == null)
+            {
+                return RedirectToAction("Login", "Login");
+            }
             FantasyDBEntities db = new FantasyDBEntities();
            
             string a = "";
@@ -63,6 +67,10 @@ namespace EAD_Project.Controllers
 
             foreach (Team t in teams)
             {
+                if (t.GK == null)
+                {
+                    continue;
+                }
                 int Tpoints = 0;
                 Player player = new Player();
                 player = db.Players.Find(t.GK);

@@ -53,6 +53,10 @@ namespace EAD_Project.Controllers
 
             Team team = new Team();
             team = db.Teams.Find(teamid);
+            if (team == null)
+            {
+                return RedirectToAction("Login", "Login");
+            }
 
             team.GK = int.Parse(GK);
             team.RB = int.Parse(RB);

@@ -78,10 +78,11 @@ namespace EAD_Project.Controllers
 
                     return RedirectToAction("Home", "Home");
                 }
-                else if (Email == "admin" && Password == "123")
-                {
-                    return RedirectToAction("AdminHome", "AdminHome");
-                }
+            }
+            if (Email == "admin" && Password == "123")
+            {
+                Session["leagueAdmin"] = "login";
+                return RedirectToAction("AdminHome", "AdminHome");
             }
             return RedirectToAction("Login", "Login");
 

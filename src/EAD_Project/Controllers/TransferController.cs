@@ -14,7 +14,7 @@ namespace EAD_Project.Controllers
             FantasyDBEntities DB = new FantasyDBEntities();
             List<Player> pl = new List<Player>();
             int teamid = 0;
-            List<Participant> prt = DB.Participants.ToList();
+            List<Participant> prt = DB.Participants.ToList().OrderByDescending(o => int.Parse(o.TotalPoints)).ToList();
             List<Team> tm = DB.Teams.ToList();
             int pt = 0;
             int tt = 0, t1 = 0;
@@ -158,6 +158,10 @@ namespace EAD_Project.Controllers
             }
             Team tt = new Team();
             tt = DB.Teams.Find(teamid);
+            if (tt == null)
+            {
+                return RedirectToAction("Login", "Login");
+            }
             tt.GK = squad[0];
             tt.RB = squad[1];
             tt.RCB = squad[2];
