@@ -63,6 +63,8 @@ namespace Tests
             var user = PropertyTests.LogIn(email);
             Assert.Equal("/User/notVerified", user.Get("/Panel/UserPanel").RedirectPath);
             Assert.Contains("<h1>Not verified", user.Get("/User/notVerified").Body);
+            user.Post("/Panel/verifyUser", "userId", id);
+            Assert.DoesNotContain("User " + id + ",", new Visitor().Post("/Panel/UsersData", "option", "0").Body);
             Assert.Contains("User " + id + ",", Listed(admin, "2"));
             Assert.DoesNotContain("User " + id + ",", Listed(admin, "1"));
 
@@ -95,6 +97,8 @@ namespace Tests
             Assert.Contains("\"success\":1", admin.Post("/Panel/addNewCity", "stateId", Id(admin, "stateCity", names[0]), "city", names[1].ToLowerInvariant()).Body);
             Assert.Contains("\"success\":1", admin.Upload("/Panel/addCategory", new[] { "picture" }, "category", names[2].ToUpperInvariant()).Body);
             Assert.Contains("\"success\":1", admin.Post("/Panel/addNewSubCategory", "categId", Id(admin, "categorySubcategory", names[2]), "subCateg", names[3].ToLowerInvariant()).Body);
+            Assert.Contains("\"success\":2", admin.Upload("/Panel/addCategory", new[] { "picture:icon.aspx" }, "category", Visitor.Unique("Category")).Body);
+            Assert.Equal(HttpStatusCode.Unauthorized, PropertyTests.Member().Post("/Panel/addState", "state", Visitor.Unique("State")).Status);
         }
 
         [Fact]
@@ -148,12 +152,15 @@ namespace Tests
             var user = PropertyTests.LogIn(email);
             string[] titles = { Visitor.Unique("Car"), Visitor.Unique("Phone") };
             string[] files = new[] { "blue", "grey", "red", "green" }.Select(colour => "pictures:" + Visitor.Unique(colour) + ".gif").ToArray();
+            Assert.Equal("/Panel/PostAd", user.Upload("/Panel/PostAd", files.Append("pictures:page.aspx").ToArray(), "title", titles[0], "description", "Clean",
+                "price", "1500", "category", Id(user, "PostAd", names[3]), "city", Id(user, "PostAd", names[1])).RedirectPath);
             foreach (string title in titles)
             {
                 Assert.Equal("/Panel/UserPanel", user.Upload("/Panel/PostAd", files, "title", title, "description", "Clean",
                     "price", "1500", "category", Id(user, "PostAd", names[3]), "city", Id(user, "PostAd", names[1])).RedirectPath);
             }
             string ad = user.Get("/Panel/UserPanel").Body;
+            Assert.Single(Regex.Matches(ad, titles[0] + ":"));
             ad = ad.Substring(ad.IndexOf(titles[0]));
             Assert.Contains(names[3] + ", " + names[1] + ", " + names[0], ad);
             var pictures = Regex.Matches(ad.Substring(0, ad.IndexOf("<form")), "src=\"([^\"]*)\"");
@@ -162,6 +169,9 @@ namespace Tests
 
             Assert.Contains("\"price\":1500,\"subCategoryId\":" + Id(user, "PostAd", names[3]), user.Post("/Panel/getEditAd", "adId", id).Body);
             Assert.Contains("\"state\":\"" + names[0], admin.Post("/Panel/viewAd", "id", id).Body);
+            var stranger = PropertyTests.Member();
+            Assert.Contains("\"success\":false", stranger.Post("/Panel/sold", "adId", id).Body + stranger.Post("/Panel/deleteAd", "adId", id).Body);
+            Assert.Contains(titles[0] + ": 1500<", user.Get("/Panel/UserPanel").Body);
             Assert.Contains("\"success\":true", user.Post("/Panel/sold", "adId", id).Body);
             Assert.Contains(titles[0] + ": 1500 (sold)", user.Get("/Panel/UserPanel").Body);
             Assert.Contains(titles[0], admin.Get("/Panel/AdminPanel").Body);

@@ -52,7 +52,7 @@ namespace EAD_Project.Controllers
             return View("Order");
         }
 
-        private static bool IsImageExtension(string extension)
+        internal static bool IsImageExtension(string extension)
         {
             if (string.IsNullOrEmpty(extension))
             {

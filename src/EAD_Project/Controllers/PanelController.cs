@@ -32,6 +32,7 @@ namespace EAD_Project.Controllers
         [HttpPost]
         public ActionResult PostAd(ad ad)
         {
+            var transaction = db.Database.BeginTransaction();
             try
             {
                 ad.date = System.DateTime.Now;
@@ -51,6 +52,10 @@ namespace EAD_Project.Controllers
                 {
                     HttpPostedFileBase file = Request.Files[i];
                     string ext = System.IO.Path.GetExtension(file.FileName);
+                    if (!OrderController.IsImageExtension(ext))
+                    {
+                        throw new ArgumentException("Not a picture: " + file.FileName);
+                    }
                     string img = System.Guid.NewGuid().ToString("N") + ext;
                     file.SaveAs(Server.MapPath("~/Uploads/" + img));
                     image newImg = new image();
@@ -59,10 +64,16 @@ namespace EAD_Project.Controllers
                     db.images.Add(newImg);
                 }
                 db.SaveChanges();
+                transaction.Commit();
             }
             catch(Exception ex)
             {
                 ex.ToString();
+                return RedirectToAction("PostAd");
+            }
+            finally
+            {
+                transaction.Dispose();
             }
 
             return RedirectToAction("UserPanel");
@@ -97,7 +108,8 @@ namespace EAD_Project.Controllers
             try
             {
                 int id = int.Parse(adId);
-                ad ad = db.ads.Find(id);
+                int userId = (int)Session["userId"];
+                ad ad = db.ads.Single(obj => obj.adId == id && obj.userId == userId);
                 var cAd = db.categorizedAds.Where(obj => obj.adId == id);
                 db.categorizedAds.Remove(cAd.First());
                 var img = db.images.Where(obj => obj.adId == id);
@@ -129,7 +141,8 @@ namespace EAD_Project.Controllers
             try
             {
                 int id = int.Parse(adId);
-                ad ad = db.ads.Find(id);
+                int userId = (int)Session["userId"];
+                ad ad = db.ads.Single(obj => obj.adId == id && obj.userId == userId);
                 ad.sold = 1;
                 db.SaveChanges();
                 state = true;
@@ -171,6 +184,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public ActionResult UsersData(string option)
         {
             int opt = int.Parse(option);
@@ -207,6 +221,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public void verifyUser(string userId)
         {
             try
@@ -257,6 +272,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public void delete(string adId)
         {
             try
@@ -281,6 +297,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public JsonResult addState(string state)
         {
             int res = 0;
@@ -316,6 +333,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public JsonResult addNewCity(string stateId, string city)
         {
             int res = 0;
@@ -342,6 +360,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public void deleteStateCity(string stateId, string cityId)
         {
             int stId = int.Parse(stateId);
@@ -377,6 +396,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public JsonResult addNewSubCategory(string categId, string subCateg)
         {
             int res = 0;
@@ -403,6 +423,7 @@ namespace EAD_Project.Controllers
         }
 
         [HttpPost]
+        [AdminOnly]
         public JsonResult addCategory()
         {
             int res = 0;
@@ -419,6 +440,10 @@ namespace EAD_Project.Controllers
 
                 HttpPostedFileBase file = Request.Files[0];
                 string ext = System.IO.Path.GetExtension(file.FileName);
+                if (!OrderController.IsImageExtension(ext))
+                {
+                    return Json(new { success = 2 }, JsonRequestBehavior.AllowGet);
+                }
                 string img = System.DateTime.Now.ToString("yyyymmddMMss") + System.DateTime.Now.Millisecond +
                     ext;
                 file.SaveAs(Server.MapPath("~/Uploads/" + img));
@@ -437,6 +462,7 @@ namespace EAD_Project.Controllers
 
 
         [HttpPost]
+        [AdminOnly]
         public void deleteCategorySubCategory(string categoryId, string subCategoryId)
         {
             int catId = int.Parse(categoryId);
@@ -466,8 +492,8 @@ namespace EAD_Project.Controllers
             var ad = getAds(id);
             string subCateg = ad.First().SubCateg;
             string city = ad.First().City;
-            int subCategoryId = db.subCategories.Where(obj => obj.subCategoryName == subCateg).First().subCategoryId;
-            int cityId = db.cities.Where(obj => obj.cityName == city).First().cityId;
+            int subCategoryId = db.categorizedAds.Where(obj => obj.adId == id).First().subCategoryId;
+            int cityId = db.categorizedAds.Where(obj => obj.adId == id).First().cityId;
             double price = db.ads.Find(id).price;
             var rsp = new
             {
@@ -480,6 +506,15 @@ namespace EAD_Project.Controllers
             return Json(rsp, JsonRequestBehavior.AllowGet);
         }
 
+
+        /// <summary>Lets only the admin (Session["type"] 1) run the action.</summary>
+        private class AdminOnlyAttribute : AuthorizeAttribute
+        {
+            protected override bool AuthorizeCore(HttpContextBase httpContext)
+            {
+                return httpContext.Session["type"] as int? == 1;
+            }
+        }
 
         //--------ADMIN PANEL ENDS---------
 
