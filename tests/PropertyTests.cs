@@ -38,7 +38,7 @@ namespace Tests
         private static string Add(Visitor member, string type)
         {
             string address = Visitor.Unique("Street ");
-            var added = member.Upload("/Property/AddingProperty", new[] { "pic1", "pic2", "pic3", "pic4" },
+            var added = member.Upload("/Property/AddingProperty", new[] { "pic1:front.gif", "pic2:front.gif", "pic3:front.gif", "pic4:front.gif" },
                 "Address", address, "City", "Lahore", "Price", "1500000", "Bedrooms", "3", "Property_Type", type);
             Assert.Equal("/Property/addProperty", added.RedirectPath);
             return address;
@@ -72,6 +72,19 @@ namespace Tests
             {
                 Assert.Equal("/User/Login", new Visitor().Get("/Property/" + path).RedirectPath);
             }
+            Assert.Equal("/User/Login", new Visitor().Upload("/Property/AddingProperty", new[] { "pic1", "pic2", "pic3", "pic4" }, "Property_Type", "Villa").RedirectPath);
+        }
+
+        [Fact]
+        public void AddingReturnsTheFormForMissingPicturesOrAFileThatIsNoPicture()
+        {
+            var member = Member();
+            foreach (var files in new[] { new[] { "pic1", "pic2", "pic3" }, new[] { "pic1", "pic2", "pic3", "pic4:plan.aspx" } })
+            {
+                string address = Visitor.Unique("Street ");
+                Assert.Contains("action=\"/Property/AddingProperty\"", member.Upload("/Property/AddingProperty", files, "Address", address, "Property_Type", "Villa").Body);
+                Assert.Equal(JsonValueKind.Undefined, Found(3, address).ValueKind);
+            }
         }
 
         [Fact]
@@ -99,7 +112,7 @@ namespace Tests
                 string body = member.Get(list).Body;
                 var item = body.Substring(body.IndexOf(address));
                 var pictures = Regex.Matches(item.Substring(0, item.IndexOf("removeProperty/" + id)), "src=\"([^\"]*)\"");
-                Assert.Equal(4, pictures.Count);
+                Assert.Equal(4, pictures.Select(m => m.Value).Distinct().Count());
                 Assert.Equal(HttpStatusCode.OK, member.Get(pictures[0].Groups[1].Value).Status);
             }
             Assert.Contains("City: Lahore", member.Get("/Property/PropertyDetail/" + id).Body);

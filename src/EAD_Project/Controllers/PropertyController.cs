@@ -76,6 +76,17 @@ namespace EAD_Project.Controllers
         public ActionResult AddingProperty(Property p)
         {
 
+            if (Session["status"] != "login")
+            {
+                return RedirectToAction("Login", "User");
+            }
+            foreach (string name in new[] { "pic1", "pic2", "pic3", "pic4" })
+            {
+                if (Request.Files[name] == null || !OrderController.IsImageExtension(Path.GetExtension(Request.Files[name].FileName)))
+                {
+                    return View("addProperty");
+                }
+            }
             p.Date_Created = DateTime.Today.ToString();
             
             string type_name = Request["Property_Type"];
@@ -109,25 +120,25 @@ namespace EAD_Project.Controllers
             P.P_ID = p_ID;
             HttpPostedFileBase videoFile1 = Request.Files["pic1"];
             string path;
-            path = Server.MapPath("~/PropertyImages/" + Path.GetFileName(videoFile1.FileName));
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile1.FileName));
             videoFile1.SaveAs(path);
             P.Path = path;
             pic.addPath(P);
 
             HttpPostedFileBase videoFile2 = Request.Files["pic2"];
-            path = Server.MapPath("~/PropertyImages/" + Path.GetFileName(videoFile2.FileName));
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile2.FileName));
             videoFile2.SaveAs(path);
             P.Path = path;
             pic.addPath(P);
 
             HttpPostedFileBase videoFile3 = Request.Files["pic3"];
-            path = Server.MapPath("~/PropertyImages/" + Path.GetFileName(videoFile3.FileName));
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile3.FileName));
             videoFile3.SaveAs(path);
             P.Path = path;
             pic.addPath(P);
 
             HttpPostedFileBase videoFile4 = Request.Files["pic4"];
-            path = Server.MapPath("~/PropertyImages/" + Path.GetFileName(videoFile4.FileName));
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile4.FileName));
             videoFile4.SaveAs(path);
             P.Path = path;
             pic.addPath(P);
