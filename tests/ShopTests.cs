@@ -27,7 +27,7 @@ namespace Tests
         public void ShippedAdminSignsInAndAWrongPasswordReturnsToLogin()
         {
             Assert.Equal("/home/login", new Visitor().Get("/home/signin?username=admin&password=wrong").RedirectPath);
-            Assert.Equal("/admin/index", new Visitor().Get("/home/signin?username=admin&password=admin123").RedirectPath);
+            Assert.EndsWith("/admin/index", new Visitor().Get("/home/signin?username=admin&password=admin123").Location);
         }
 
         [Fact]
@@ -60,6 +60,8 @@ namespace Tests
                 Assert.Equal("/home/contact", v.Post("/home/SaveContacter", "name", "n", "email", "e", "subject", subject, "message", "m").RedirectPath, true);
             }
             Assert.Contains(second, v.Get("/home/contact").Body);
+            Assert.Equal("/home/login", v.Get("/admin/ViewMembers").RedirectPath);
+            v = Admin();
             string delete = Regex.Match(v.Get("/admin/ViewMembers").Body, second + " - m <a href=\"(/admin/Delete1/\\d+)\"").Groups[1].Value;
             Assert.Equal("/admin/ViewMembers", v.Get(delete).RedirectPath);
             string members = v.Get("/admin/ViewMembers").Body;
@@ -75,15 +77,20 @@ namespace Tests
             var add = admin.Get("/admin/Add");
             HasForm(add, "/admin/SaveProductAdmin", Fields.Append("file").ToArray());
             Assert.Contains("multipart/form-data", add.Body);
+            Assert.Contains("action=\"/admin/SaveProductAdmin\"", admin.Upload("/admin/SaveProductAdmin", new[] { "file:page.aspx" }, Product(name)).Body);
             Assert.Equal("/admin/Main", admin.Upload("/admin/SaveProductAdmin", new[] { "file:" + pic }, Product(name)).RedirectPath);
-            Assert.All(new[] { "index", "search" }, l => Assert.Contains($"<img src=\"/pimg/{pic}\"", admin.Get("/admin/" + l).Body));
-            Assert.Equal(200, (int)admin.Get("/pimg/" + pic).Status);
-            string id = Regex.Match(admin.Get("/admin/Main").Body, $"<img src=\"/pimg/{pic}\"(?s:.*?)Update/(\\d+)").Groups[1].Value;
+            Assert.Equal("/admin/Main", admin.Upload("/admin/SaveProductAdmin", new[] { "file:" + pic }, Product(name + "y")).RedirectPath);
+            string Img(string product) => Regex.Match(admin.Get("/admin/Main").Body, $"<img src=\"(/pimg/[^\"]*)\" alt=\"{product}\"").Groups[1].Value;
+            string img = Img(name);
+            Assert.NotEqual(img, Img(name + "y"));
+            Assert.All(new[] { "index", "search" }, l => Assert.Contains($"<img src=\"{img}\"", admin.Get("/admin/" + l).Body));
+            Assert.Equal("GIF89a" + pic, admin.Get(img).Body);
+            string id = Regex.Match(admin.Get("/admin/Main").Body, $"<img src=\"{img}\"(?s:.*?)Update/(\\d+)").Groups[1].Value;
             HasForm(admin.Get("/admin/Update/" + id), "/admin/EditOK/" + id, Fields);
             Assert.Equal("/admin/Main", admin.Post("/admin/EditOK/" + id, Product(name + "x")).RedirectPath);
             Assert.Contains(name + "x", admin.Get("/admin/Main").Body);
             Assert.Equal("/admin/Main", admin.Get("/admin/Delete/" + id).RedirectPath);
-            Assert.DoesNotContain(pic, admin.Get("/admin/Main").Body);
+            Assert.DoesNotContain(img, admin.Get("/admin/Main").Body);
         }
 
         [Fact]
@@ -91,8 +98,8 @@ namespace Tests
         {
             var v = new Visitor();
             Assert.All(new[] { "Main", "Add", "search", "ViewMembers" }, p => Assert.Contains($"href=\"/admin/{p}\"", v.Get("/admin/AdminPartialHeader").Body));
-            Assert.Equal("/home/login", v.Get("/admin/Add").RedirectPath);
-            Assert.Equal("/home/login", v.Get("/admin/Update/1").RedirectPath);
+            Assert.All(new[] { "Add", "Update/1", "EditOK/1", "Delete/1", "ViewMembers", "Delete1/1" }, p => Assert.Equal("/home/login", v.Get("/admin/" + p).RedirectPath));
+            Assert.Equal("/home/login", v.Upload("/admin/SaveProductAdmin", new[] { "file" }, Product("pipe")).RedirectPath);
         }
     }
 }

@@ -73,6 +73,10 @@ namespace EAD_Project.Controllers
         [HttpPost]
         public ActionResult SaveProductAdmin(HttpPostedFileBase file)
         {
+            if (Session["user_id"] == null || Session["username"] == null)
+            {
+                return RedirectToAction("../home/login");
+            }
             string pname = Request["pname"];
             string cname = Request["cname"];
             string total_amount = Request["total_amount"];
@@ -81,7 +85,11 @@ namespace EAD_Project.Controllers
             string stock = Request["stock"];
             string diameter = Request["diameter"];
             string shape = Request["shape"];
-            string a = System.IO.Path.GetFileName(file.FileName);
+            if (!OrderController.IsImageExtension(System.IO.Path.GetExtension(file.FileName)))
+            {
+                return View("Add");
+            }
+            string a = System.Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(file.FileName);
             var path = Server.MapPath("~/pimg/" + a);
             file.SaveAs(path);
             product product = new product
@@ -105,11 +113,19 @@ namespace EAD_Project.Controllers
 
         public ActionResult ViewMembers()
         {
+            if (Session["user_id"] == null || Session["username"] == null)
+            {
+                return RedirectToAction("../home/login");
+            }
             return View(db.contacts.ToList());
         }
 
         public ActionResult Delete1(int id)
         {
+            if (Session["user_id"] == null || Session["username"] == null)
+            {
+                return RedirectToAction("../home/login");
+            }
             contact ids = db.contacts.First(x => x.user_id == id);
             db.contacts.Remove(ids);
             db.SaveChanges();
@@ -129,6 +145,10 @@ namespace EAD_Project.Controllers
 
         public ActionResult EditOK(int id)
         {
+            if (Session["user_id"] == null || Session["username"] == null)
+            {
+                return RedirectToAction("../home/login");
+            }
             product pro = db.products.First(s => s.pId == id);
             pro.pname = Request["pname"];
             pro.cname = Request["cname"];
@@ -145,6 +165,10 @@ namespace EAD_Project.Controllers
 
         public ActionResult Delete(int id)
         {
+            if (Session["user_id"] == null || Session["username"] == null)
+            {
+                return RedirectToAction("../home/login");
+            }
             product ids = db.products.First(x => x.pId == id);
             db.products.Remove(ids);
             db.SaveChanges();

@@ -48,7 +48,7 @@ namespace ead_project.Controllers
             {
                 Session["username"] = viewModel.username;
                 Session["user_id"] = viewModel.user_id.ToString();
-                return RedirectToAction("../admin/index", viewModel);
+                return RedirectToAction("../admin/index");
             }
             return RedirectToAction("login");
         }
