@@ -61,7 +61,7 @@ namespace Tests
         {
             Assert.Equal("/Customer/Login", new Visitor().Get("/Order/Order").RedirectPath);
             var v = Customer(out string uname);
-            Assert.Equal("/", Submit(v, "/Order/Order", "/Customer/Logout", null).RedirectPath);
+            Assert.Equal("/", Submit(v, "/Order/Order", "/Customer/Logout", null, "Uname", uname).RedirectPath);
             Assert.Equal("/Customer/Login", v.Get("/Order/Order").RedirectPath);
 
             var w = new Visitor();

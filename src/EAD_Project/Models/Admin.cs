@@ -23,7 +23,7 @@ namespace EAD_Project.Models
             int a1 = d.Admin.Where(n => n.Name.Equals(a.Name) && n.Password.Equals(a.Password)).Count();
             if (a1 == 1)
             {
-                a.IsLoggedIn = 1;
+                d.Admin.First(n => n.Name.Equals(a.Name)).IsLoggedIn = 1;
                 d.SaveChanges();
                 return true;
             }
@@ -38,7 +38,7 @@ namespace EAD_Project.Models
         public void SignOut(Admin a)
         {
             Database1Entities d = new Database1Entities();
-            a.IsLoggedIn = 0;
+            d.Admin.Where(n => n.Name.Equals(a.Name)).ToList().ForEach(n => n.IsLoggedIn = 0);
             d.SaveChanges();
         }
         public void search(Order o) { }

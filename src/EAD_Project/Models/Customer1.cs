@@ -13,7 +13,7 @@ namespace EAD_Project.Models
             
             if (a == 1)
             {
-                c.IsLoggedIn = 1;
+                d.Customer.First(n => n.Uname.Equals(c.Uname)).IsLoggedIn = 1;
                 d.SaveChanges();
                
                 return true;
@@ -22,7 +22,7 @@ namespace EAD_Project.Models
         }
         public void Logout(Customer c) {
             Database1Entities d = new Database1Entities();
-            c.IsLoggedIn = 0;
+            d.Customer.Where(n => n.Uname.Equals(c.Uname)).ToList().ForEach(n => n.IsLoggedIn = 0);
             d.SaveChanges();
         }
         public void save(Customer c)
