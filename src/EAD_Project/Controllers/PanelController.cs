@@ -492,8 +492,9 @@ namespace EAD_Project.Controllers
             var ad = getAds(id);
             string subCateg = ad.First().SubCateg;
             string city = ad.First().City;
-            int subCategoryId = db.categorizedAds.Where(obj => obj.adId == id).First().subCategoryId;
-            int cityId = db.categorizedAds.Where(obj => obj.adId == id).First().cityId;
+            categorizedAd catAd = db.categorizedAds.Where(obj => obj.adId == id).First();
+            int subCategoryId = catAd.subCategoryId;
+            int cityId = catAd.cityId;
             double price = db.ads.Find(id).price;
             var rsp = new
             {

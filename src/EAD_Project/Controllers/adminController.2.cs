@@ -85,11 +85,12 @@ namespace EAD_Project.Controllers
             string stock = Request["stock"];
             string diameter = Request["diameter"];
             string shape = Request["shape"];
-            if (!OrderController.IsImageExtension(System.IO.Path.GetExtension(file.FileName)))
+            string ext = System.IO.Path.GetExtension(file.FileName);
+            if (!OrderController.IsImageExtension(ext))
             {
                 return View("Add");
             }
-            string a = System.Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(file.FileName);
+            string a = System.Guid.NewGuid().ToString("N") + ext;
             var path = Server.MapPath("~/pimg/" + a);
             file.SaveAs(path);
             product product = new product
