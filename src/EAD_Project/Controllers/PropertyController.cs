@@ -116,32 +116,32 @@ namespace EAD_Project.Controllers
             if (p.Pool == null) { p.Pool = ""; }
 
             int p_ID = prop.addProperty(p);
-            PicturePath P = new PicturePath();
-            P.P_ID = p_ID;
-            HttpPostedFileBase videoFile1 = Request.Files["pic1"];
+            PicturePath picturePath = new PicturePath();
+            picturePath.P_ID = p_ID;
+            HttpPostedFileBase picture1 = Request.Files["pic1"];
             string path;
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile1.FileName));
-            videoFile1.SaveAs(path);
-            P.Path = path;
-            pic.addPath(P);
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture1.FileName));
+            picture1.SaveAs(path);
+            picturePath.Path = path;
+            pic.addPath(picturePath);
 
-            HttpPostedFileBase videoFile2 = Request.Files["pic2"];
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile2.FileName));
-            videoFile2.SaveAs(path);
-            P.Path = path;
-            pic.addPath(P);
+            HttpPostedFileBase picture2 = Request.Files["pic2"];
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture2.FileName));
+            picture2.SaveAs(path);
+            picturePath.Path = path;
+            pic.addPath(picturePath);
 
-            HttpPostedFileBase videoFile3 = Request.Files["pic3"];
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile3.FileName));
-            videoFile3.SaveAs(path);
-            P.Path = path;
-            pic.addPath(P);
+            HttpPostedFileBase picture3 = Request.Files["pic3"];
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture3.FileName));
+            picture3.SaveAs(path);
+            picturePath.Path = path;
+            pic.addPath(picturePath);
 
-            HttpPostedFileBase videoFile4 = Request.Files["pic4"];
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(videoFile4.FileName));
-            videoFile4.SaveAs(path);
-            P.Path = path;
-            pic.addPath(P);
+            HttpPostedFileBase picture4 = Request.Files["pic4"];
+            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture4.FileName));
+            picture4.SaveAs(path);
+            picturePath.Path = path;
+            pic.addPath(picturePath);
 
             return RedirectToAction("addProperty");
         }

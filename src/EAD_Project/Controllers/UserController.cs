@@ -98,8 +98,8 @@ namespace EAD_Project.Controllers
 
         public JsonResult check_uName(string name)
         {
-            bool sign_in = user.check_uName(name);
-            return Json(sign_in,JsonRequestBehavior.AllowGet);
+            bool taken = user.check_uName(name);
+            return Json(taken,JsonRequestBehavior.AllowGet);
         }
 
 

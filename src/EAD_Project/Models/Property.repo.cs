@@ -29,8 +29,7 @@ namespace EAD_Project.Models
                 data.Properties.Add(p);
                 data.SaveChanges();
 
-                List<Property> l = new List<Property>();
-                l= data.Properties.ToList();
+                List<Property> l = data.Properties.ToList();
                 foreach(var it in l)
                 {
                     ID = it.Id;
