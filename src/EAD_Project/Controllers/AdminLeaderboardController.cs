@@ -14,9 +14,9 @@ namespace EAD_Project.Controllers
         {
             FantasyDBEntities db = new FantasyDBEntities();
             List<Participant> participants = db.Participants.ToList();
-            List<Participant> participants1 = participants.OrderByDescending(o => int.Parse(o.TotalPoints)).ToList();
+            List<Participant> sorted_participants = participants.OrderByDescending(o => int.Parse(o.TotalPoints)).ToList();
 
-            return View(participants1);
+            return View(sorted_participants);
         }
 
     }

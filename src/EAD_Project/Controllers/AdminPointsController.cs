@@ -34,17 +34,16 @@ namespace EAD_Project.Controllers
             }
             FantasyDBEntities db = new FantasyDBEntities();
            
-            string a = "";
+            string entered = "";
             string PID = "";
 
-            foreach (var key in Request.Form.Keys)
+            foreach (string key in Request.Form.Keys)
             {
-                a = Request.Form[key.ToString()].ToString();
-                PID = key.ToString();
-                Player player = new Player();
-                player = db.Players.Find(int.Parse(PID));
+                entered = Request.Form[key];
+                PID = key;
+                Player player = db.Players.Find(int.Parse(PID));
 
-                if(a == (""))
+                if(entered == "")
                 {
                     var points = int.Parse(player.TotalPoints);
                     player.TotalPoints = points.ToString();
@@ -52,9 +51,9 @@ namespace EAD_Project.Controllers
 
                 } else
                 {
-                    var points = int.Parse(player.TotalPoints) + int.Parse(a);
+                    var points = int.Parse(player.TotalPoints) + int.Parse(entered);
                     player.TotalPoints = points.ToString();
-                    player.Points = a;
+                    player.Points = entered;
                 }
                 
                 db.SaveChanges();
@@ -71,43 +70,42 @@ namespace EAD_Project.Controllers
                 {
                     continue;
                 }
-                int Tpoints = 0;
-                Player player = new Player();
-                player = db.Players.Find(t.GK);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints);
+                int teamPoints = 0;
+                Player player = db.Players.Find(t.GK);
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.RB);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.RCB);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.LCB);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.LB);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.RM);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.RCM);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.LCM);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.LM);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.RS);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
                 player = db.Players.Find(t.LS);
-                Tpoints = Tpoints + int.Parse(player.TotalPoints); ;
+                teamPoints = teamPoints + int.Parse(player.TotalPoints);
 
 
-                t.Points = Tpoints.ToString();
+                t.Points = teamPoints.ToString();
 
             }
 
@@ -117,12 +115,10 @@ namespace EAD_Project.Controllers
 
             foreach(Participant p in participants)
             {
-                Team t = new Team();
-                t = db.Teams.Find(p.Tid);
+                Team t = db.Teams.Find(p.Tid);
 
-                int OldPoints = 0;
-                OldPoints = int.Parse(t.Points) - int.Parse(p.TotalPoints);
-                p.MDP = OldPoints.ToString();
+                int matchdayPoints = int.Parse(t.Points) - int.Parse(p.TotalPoints);
+                p.MDP = matchdayPoints.ToString();
 
                 p.TotalPoints = t.Points;
             }

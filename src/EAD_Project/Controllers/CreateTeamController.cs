@@ -51,8 +51,7 @@ namespace EAD_Project.Controllers
                 }
             }
 
-            Team team = new Team();
-            team = db.Teams.Find(teamid);
+            Team team = db.Teams.Find(teamid);
             if (team == null)
             {
                 return RedirectToAction("Login", "Login");

@@ -12,31 +12,29 @@ namespace EAD_Project.Controllers
         public ActionResult Transfer()
         {
             FantasyDBEntities DB = new FantasyDBEntities();
-            List<Player> pl = new List<Player>();
             int teamid = 0;
-            List<Participant> prt = DB.Participants.ToList().OrderByDescending(o => int.Parse(o.TotalPoints)).ToList();
-            List<Team> tm = DB.Teams.ToList();
-            int pt = 0;
-            int tt = 0, t1 = 0;
-            foreach (Participant p in prt)
+            List<Participant> participants = DB.Participants.ToList().OrderByDescending(o => int.Parse(o.TotalPoints)).ToList();
+            List<Team> teams = DB.Teams.ToList();
+            int rank = 0;
+            int total = 0, found = 0;
+            foreach (Participant p in participants)
             {
                 if (p.Pid == Convert.ToInt32(Session["PID"]))
                 {
                     teamid = Convert.ToInt32(p.Tid);
-                    pt++;
-                    t1++;
+                    rank++;
+                    found++;
                 }
-                else if (t1 == 0)
+                else if (found == 0)
                 {
-                    pt++;
+                    rank++;
                 }
-                tt++;
+                total++;
             }
-            ViewBag.Rank = pt;
-            ViewBag.TotalPlayer = tt;
-            Player p2 = new Player();
+            ViewBag.Rank = rank;
+            ViewBag.TotalPlayer = total;
             int pid2 = 0;
-            foreach (var m in tm)                
+            foreach (var m in teams)                
             {
                 if (teamid ==Convert.ToInt32(m.Tid))
                 {
@@ -146,34 +144,33 @@ namespace EAD_Project.Controllers
                 return RedirectToAction("Transfer");
             }
 
-            List<Participant> prt = DB.Participants.ToList();
+            List<Participant> participants = DB.Participants.ToList();
             int teamid = 0;
 
-            foreach (Participant p in prt)
+            foreach (Participant p in participants)
             {
                 if (p.Pid == Convert.ToInt32(Session["PID"]))
                 {
                     teamid = Convert.ToInt32(p.Tid);
                 }
             }
-            Team tt = new Team();
-            tt = DB.Teams.Find(teamid);
-            if (tt == null)
+            Team team = DB.Teams.Find(teamid);
+            if (team == null)
             {
                 return RedirectToAction("Login", "Login");
             }
-            tt.GK = squad[0];
-            tt.RB = squad[1];
-            tt.RCB = squad[2];
-            tt.LCB = squad[3];
-            tt.LB = squad[4];
-            tt.RM = squad[5];
-            tt.RCM = squad[6];
-            tt.LCM = squad[7];
-            tt.LM = squad[8];
-            tt.RS = squad[9];
-            tt.LS = squad[10];
-            tt.TeamValue = total.ToString();
+            team.GK = squad[0];
+            team.RB = squad[1];
+            team.RCB = squad[2];
+            team.LCB = squad[3];
+            team.LB = squad[4];
+            team.RM = squad[5];
+            team.RCM = squad[6];
+            team.LCM = squad[7];
+            team.LM = squad[8];
+            team.RS = squad[9];
+            team.LS = squad[10];
+            team.TeamValue = total.ToString();
             DB.SaveChanges();
 
             return RedirectToAction("Home","Home");
