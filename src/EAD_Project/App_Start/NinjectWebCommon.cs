@@ -65,7 +65,7 @@ namespace EAD_Project.App_Start
             kernel.Bind<IUser>().To<UserRepository>();
             kernel.Bind<IProperty>().To<PropertyRepository>();
             kernel.Bind<IPicturePath>().To<PicturePathRepository>();
-            kernel.Bind<ICustomer>().To<Customer1>();
+            kernel.Bind<ICustomer>().To<CustomerRepository>();
         }        
     }
 }

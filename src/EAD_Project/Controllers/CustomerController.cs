@@ -21,14 +21,14 @@ namespace EAD_Project.Controllers
             string userName = Request["UName"];
 
             Database1Entities d = new Database1Entities();
-            bool validUser = false;
+            bool taken = false;
 
             int NumberOfUsername = d.Customer.Where(x => x.Uname.Equals(userName)).Count();
             if (NumberOfUsername > 0)
             {
-                validUser = true;
+                taken = true;
             }
-            return Json(validUser, JsonRequestBehavior.AllowGet);
+            return Json(taken, JsonRequestBehavior.AllowGet);
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
@@ -57,10 +57,7 @@ namespace EAD_Project.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Verify(Customer c)
         {
-            bool val = false;
-            val = cust.Verify(c);
-            
-            if (val == true)
+            if (cust.Verify(c))
             {
                 Session["cust"] = c.Uname;
                 return RedirectToAction("Index", "Home");

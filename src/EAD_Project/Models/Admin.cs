@@ -15,13 +15,13 @@ namespace EAD_Project.Models
         public string Password { get; set; }
         public Nullable<int> IsLoggedIn { get; set; }
     }
-    public class Admin1 : IAdmin
+    public class AdminRepository : IAdmin
     {
         public bool Verify(Admin a)
         {
             Database1Entities d = new Database1Entities();
-            int a1 = d.Admin.Where(n => n.Name.Equals(a.Name) && n.Password.Equals(a.Password)).Count();
-            if (a1 == 1)
+            int matches = d.Admin.Where(n => n.Name.Equals(a.Name) && n.Password.Equals(a.Password)).Count();
+            if (matches == 1)
             {
                 d.Admin.First(n => n.Name.Equals(a.Name)).IsLoggedIn = 1;
                 d.SaveChanges();

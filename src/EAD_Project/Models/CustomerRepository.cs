@@ -4,14 +4,14 @@ using System.Web;
 
 namespace EAD_Project.Models
 {
-    public class Customer1 : ICustomer
+    public class CustomerRepository : ICustomer
     {
         public bool Verify(Customer c)
         {
             Database1Entities d = new Database1Entities();
-            int a = d.Customer.Where(n => n.Uname.Equals(c.Uname) && n.Password.Equals(c.Password)).Count();
+            int matches = d.Customer.Where(n => n.Uname.Equals(c.Uname) && n.Password.Equals(c.Password)).Count();
             
-            if (a == 1)
+            if (matches == 1)
             {
                 d.Customer.First(n => n.Uname.Equals(c.Uname)).IsLoggedIn = 1;
                 d.SaveChanges();
