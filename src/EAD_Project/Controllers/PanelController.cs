@@ -210,11 +210,6 @@ namespace EAD_Project.Controllers
             {
                 e.ToString();
             }
-            var rsp = new
-            {
-                model = PartialView()
-            };
-
             return PartialView();
 
 
