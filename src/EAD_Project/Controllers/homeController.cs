@@ -43,11 +43,11 @@ namespace ead_project.Controllers
         {
             var username = Request["username"];
             var password = Request["password"];
-            var viewModel = db.users.FirstOrDefault(x => x.username == username && x.password == password && x.role == "admin");
-            if (viewModel != null)
+            var admin = db.users.FirstOrDefault(x => x.username == username && x.password == password && x.role == "admin");
+            if (admin != null)
             {
-                Session["username"] = viewModel.username;
-                Session["user_id"] = viewModel.user_id.ToString();
+                Session["username"] = admin.username;
+                Session["user_id"] = admin.user_id.ToString();
                 return RedirectToAction("../admin/index");
             }
             return RedirectToAction("login");
@@ -94,7 +94,7 @@ namespace ead_project.Controllers
             var subject = Request["subject"];
             var message = Request["message"];
 
-            contact contactc = new contact
+            contact contact = new contact
             {
                 user_id = 1,
                 name = name,
@@ -103,7 +103,7 @@ namespace ead_project.Controllers
                 message = message,
             };
 
-            db.contacts.Add(contactc);
+            db.contacts.Add(contact);
             db.SaveChanges();
             return RedirectToAction("contact", "Home");
         }

@@ -90,8 +90,8 @@ namespace EAD_Project.Controllers
             {
                 return View("Add");
             }
-            string a = System.Guid.NewGuid().ToString("N") + ext;
-            var path = Server.MapPath("~/pimg/" + a);
+            string fileName = System.Guid.NewGuid().ToString("N") + ext;
+            var path = Server.MapPath("~/pimg/" + fileName);
             file.SaveAs(path);
             product product = new product
             {
@@ -104,7 +104,7 @@ namespace EAD_Project.Controllers
                 stock = stock,
                 total_amount = total_amount,
                 shape = shape,
-                images = a
+                images = fileName
             };
 
             db.products.Add(product);
@@ -127,8 +127,8 @@ namespace EAD_Project.Controllers
             {
                 return RedirectToAction("../home/login");
             }
-            contact ids = db.contacts.First(x => x.user_id == id);
-            db.contacts.Remove(ids);
+            contact contact = db.contacts.First(x => x.user_id == id);
+            db.contacts.Remove(contact);
             db.SaveChanges();
             return RedirectToAction("ViewMembers");
         }
@@ -170,8 +170,8 @@ namespace EAD_Project.Controllers
             {
                 return RedirectToAction("../home/login");
             }
-            product ids = db.products.First(x => x.pId == id);
-            db.products.Remove(ids);
+            product product = db.products.First(x => x.pId == id);
+            db.products.Remove(product);
             db.SaveChanges();
             return RedirectToAction("Main");
         }
