@@ -70,13 +70,10 @@ namespace EAD_Project.Controllers
             return RedirectToAction("search");
         }
 
+        [ShopAdminOnly]
         [HttpPost]
         public ActionResult SaveProductAdmin(HttpPostedFileBase file)
         {
-            if (Session["user_id"] == null || Session["username"] == null)
-            {
-                return RedirectToAction("../home/login");
-            }
             string pname = Request["pname"];
             string cname = Request["cname"];
             string total_amount = Request["total_amount"];
@@ -112,21 +109,15 @@ namespace EAD_Project.Controllers
             return RedirectToAction("Main", "admin");
         }
 
+        [ShopAdminOnly]
         public ActionResult ViewMembers()
         {
-            if (Session["user_id"] == null || Session["username"] == null)
-            {
-                return RedirectToAction("../home/login");
-            }
             return View(db.contacts.ToList());
         }
 
+        [ShopAdminOnly]
         public ActionResult Delete1(int id)
         {
-            if (Session["user_id"] == null || Session["username"] == null)
-            {
-                return RedirectToAction("../home/login");
-            }
             contact contact = db.contacts.First(x => x.user_id == id);
             db.contacts.Remove(contact);
             db.SaveChanges();
@@ -144,12 +135,9 @@ namespace EAD_Project.Controllers
             return RedirectToAction("../home/login");
         }
 
+        [ShopAdminOnly]
         public ActionResult EditOK(int id)
         {
-            if (Session["user_id"] == null || Session["username"] == null)
-            {
-                return RedirectToAction("../home/login");
-            }
             product pro = db.products.First(s => s.pId == id);
             pro.pname = Request["pname"];
             pro.cname = Request["cname"];
@@ -164,16 +152,26 @@ namespace EAD_Project.Controllers
             return RedirectToAction("Main");
         }
 
+        [ShopAdminOnly]
         public ActionResult Delete(int id)
         {
-            if (Session["user_id"] == null || Session["username"] == null)
-            {
-                return RedirectToAction("../home/login");
-            }
             product product = db.products.First(x => x.pId == id);
             db.products.Remove(product);
             db.SaveChanges();
             return RedirectToAction("Main");
+        }
+
+        /// <summary>Sends a visitor without the shop's admin login to home/login.</summary>
+        private class ShopAdminOnlyAttribute : ActionFilterAttribute
+        {
+            public override void OnActionExecuting(ActionExecutingContext filterContext)
+            {
+                var session = filterContext.HttpContext.Session;
+                if (session["user_id"] == null || session["username"] == null)
+                {
+                    filterContext.Result = new RedirectResult("~/home/login");
+                }
+            }
         }
     }
 }
