@@ -80,7 +80,8 @@ namespace EAD_Project.Controllers
             {
                 return RedirectToAction("Login", "User");
             }
-            foreach (string name in new[] { "pic1", "pic2", "pic3", "pic4" })
+            string[] pictures = { "pic1", "pic2", "pic3", "pic4" };
+            foreach (string name in pictures)
             {
                 if (Request.Files[name] == null || !OrderController.IsImageExtension(Path.GetExtension(Request.Files[name].FileName)))
                 {
@@ -118,30 +119,14 @@ namespace EAD_Project.Controllers
             int p_ID = prop.addProperty(p);
             PicturePath picturePath = new PicturePath();
             picturePath.P_ID = p_ID;
-            HttpPostedFileBase picture1 = Request.Files["pic1"];
-            string path;
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture1.FileName));
-            picture1.SaveAs(path);
-            picturePath.Path = path;
-            pic.addPath(picturePath);
-
-            HttpPostedFileBase picture2 = Request.Files["pic2"];
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture2.FileName));
-            picture2.SaveAs(path);
-            picturePath.Path = path;
-            pic.addPath(picturePath);
-
-            HttpPostedFileBase picture3 = Request.Files["pic3"];
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture3.FileName));
-            picture3.SaveAs(path);
-            picturePath.Path = path;
-            pic.addPath(picturePath);
-
-            HttpPostedFileBase picture4 = Request.Files["pic4"];
-            path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture4.FileName));
-            picture4.SaveAs(path);
-            picturePath.Path = path;
-            pic.addPath(picturePath);
+            foreach (string name in pictures)
+            {
+                HttpPostedFileBase picture = Request.Files[name];
+                string path = Server.MapPath("~/PropertyImages/" + Guid.NewGuid().ToString("N") + Path.GetExtension(picture.FileName));
+                picture.SaveAs(path);
+                picturePath.Path = path;
+                pic.addPath(picturePath);
+            }
 
             return RedirectToAction("addProperty");
         }
